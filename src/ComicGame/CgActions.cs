@@ -92,7 +92,7 @@ namespace ComicGame
                     PageTexture = PageTarget.GetTexture();
                     if (story.CurrentCell == startCell)
                     {
-                        string filename = ".\\Saves\\" + story.Title + " page " + Convert.ToString(pageNum) + ".png";
+                        string filename = "./Saves/" + story.Title + " page " + Convert.ToString(pageNum) + ".png";
                         if (System.IO.File.Exists(filename))
                         {
                             System.IO.File.Delete(filename);
@@ -103,7 +103,7 @@ namespace ComicGame
                     }
                     else if (x == CellsPerPageX-1 && y == CellsPerPageY-1)
                     {
-                        string filename = ".\\Saves\\" + story.Title + " page " + Convert.ToString(pageNum) + ".png";
+                        string filename = "./Saves/" + story.Title + " page " + Convert.ToString(pageNum) + ".png";
                         if (System.IO.File.Exists(filename))
                         {
                             System.IO.File.Delete(filename);

@@ -139,7 +139,7 @@ namespace ComicGame
                                 }
                                 else if (reader.Name == "Filename")
                                 {
-                                    currentImage.Texture = Utilities.BitmapToTex2D("Content\\Stories\\" + reader.Value, ComicGame.Device);
+                                    currentImage.Texture = ResourceCollector.Get().GetTextureFromFile("Content/Stories/" + reader.Value);
                                     currentImage.Rect.Width = currentImage.Texture.Width;
                                     currentImage.Rect.Height = currentImage.Texture.Height;
                                 }
@@ -294,10 +294,10 @@ namespace ComicGame
                 }
             }
 
-            story.Font = owner.Content.Load<SpriteFont>("Fonts\\Courier12Font");
+            story.Font = owner.Content.Load<SpriteFont>("Fonts/Courier12Font");
 
-            story.BorderTex = Utilities.BitmapToTex2D("Content\\Base\\DefaultBorder.png", ComicGame.Device);
-            story.PointerTex = Utilities.BitmapToTex2D("Content\\Base\\DefaultPointer.png", ComicGame.Device);
+            story.BorderTex = ResourceCollector.Get().GetTextureFromFile("Content/Base/DefaultBorder.png");
+            story.PointerTex = ResourceCollector.Get().GetTextureFromFile("Content/Base/DefaultPointer.png");
 
             ret.Add(story);
             return ret;
@@ -322,7 +322,7 @@ namespace ComicGame
 
         public void SetCell(string newCell)
         {
-            if (CellMap[newCell] != null)
+            if (CellMap.ContainsKey(newCell))
             {
                 CurrentCell.IsRendered = false;
                 CurrentCell = CellMap[newCell];

@@ -49,6 +49,12 @@ namespace ComicGame
 
 		public void DrawBorder(Rectangle rect, Color color)
 		{
+			Texture2D tex = Owner.Owner.BorderTex;
+			int t = tex.Width;
+			ComicGame.SpriteBatch.Draw(tex, new Rectangle(rect.X, rect.Y, rect.Width, t), color);
+			ComicGame.SpriteBatch.Draw(tex, new Rectangle(rect.X, rect.Y + rect.Height - t, rect.Width, t), color);
+			ComicGame.SpriteBatch.Draw(tex, new Rectangle(rect.X, rect.Y, t, rect.Height), color);
+			ComicGame.SpriteBatch.Draw(tex, new Rectangle(rect.X + rect.Width - t, rect.Y, t, rect.Height), color);
 		}
         #endregion
     }

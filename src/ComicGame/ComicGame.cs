@@ -45,8 +45,9 @@ namespace ComicGame
 		{
 			SpriteBatch = new SpriteBatch(GraphicsDevice);
 			Device = GraphicsDevice;
+			ResourceCollector.Get().LoadContent(Content, GraphicsDevice);
 			GameState = (int)GS.INSTORY;
-			List<CgStory> stories = CgStory.LoadStories("Content\\Stories\\Stories.xml", this);
+			List<CgStory> stories = CgStory.LoadStories("Content/Stories/Stories.xml", this);
 			if (stories.Count > 0)
 			{
 				CurrentStory = stories[0];

@@ -13,6 +13,8 @@ namespace TalmeLix
         private static ResourceCollector Self;
 
         private Dictionary<string, Texture2D> TexData;
+        private ContentManager Content;
+        private GraphicsDevice Device;
 
 
         private ResourceCollector() { }
@@ -25,17 +27,32 @@ namespace TalmeLix
             return Self;
         }
 
+        public void LoadContent(ContentManager content, GraphicsDevice device)
+        {
+            Content = content;
+            Device = device;
+            TexData = new Dictionary<string, Texture2D>();
+        }
+
         public Texture2D GetTexture(string contentName)
         {
-            return null;
+            if (!IsTextureLoaded(contentName))
+            {
+                TexData[contentName] = Content.Load<Texture2D>(contentName);
+            }
+            return TexData[contentName];
         }
         public Texture2D GetTextureFromFile(string filename)
         {
-            return null;
+            if (!IsTextureLoaded(filename))
+            {
+                TexData[filename] = Utilities.BitmapToTex2D(filename, Device);
+            }
+            return TexData[filename];
         }
         public bool IsTextureLoaded(string resourceName)
         {
-            return false;
+            return TexData.ContainsKey(resourceName);
         }
     }
 }
