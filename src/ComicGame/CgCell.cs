@@ -53,8 +53,8 @@ namespace ComicGame
             }
             else
             {
-                bool a, b, c, d;
-                Utilities.CheckButtons(0, out a, out b, out c, out d, ref CgMenuDecider.PreviousState);
+                bool a, b, x, y;
+                Utilities.CheckButtons(0, out a, out b, out x, out y, ref CgMenuDecider.PreviousState);
 
                 if (a)
                 {

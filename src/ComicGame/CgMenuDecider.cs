@@ -111,16 +111,16 @@ namespace ComicGame
         #region Update and Draw
         public override void Update(GameTime time)
         {
+            bool bLeft = false;
+            bool bRight = false;
+            bool bUp = false;
+            bool bDown = false;
+            Utilities.CheckDirections(0, out bLeft, out bRight, out bUp, out bDown, ref PreviousState);
             bool bA = false;
             bool bB = false;
             bool bX = false;
             bool bY = false;
-            Utilities.CheckDirections(0, out bA, out bB, out bX, out bY, ref PreviousState);
-            bool bAA = false;
-            bool bBB = false;
-            bool bXX = false;
-            bool bYY = false;
-            Utilities.CheckButtons(0, out bAA, out bBB, out bXX, out bYY, ref PreviousState);
+            Utilities.CheckButtons(0, out bA, out bB, out bX, out bY, ref PreviousState);
 
             bool bPleaseReset = false;
             if (CurrentChoice < 0)
@@ -129,13 +129,13 @@ namespace ComicGame
                 CurrentChoice = 0;
             }
 
-            if (bAA && Choices.Count == 0)
+            if (bA && Choices.Count == 0)
             {
                 Owner.Owner.SetCell(Owner.NextCell);
                 return;
             }
 
-            if (Choices.Count == 0 || (!bX && !bY && !bAA && !bPleaseReset))
+            if (Choices.Count == 0 || (!bUp && !bDown && !bA && !bPleaseReset))
                 return;
 
             var choices = new List<CgMenuChoice>();
@@ -148,12 +148,12 @@ namespace ComicGame
             if (choices.Count == 0)
                 return;
 
-            if (bY)
+            if (bDown)
             {
                 if (CurrentChoice < choices.Count - 1)
                     CurrentChoice++;
             }
-            if (bX)
+            if (bUp)
             {
                 if (CurrentChoice > 0)
                     CurrentChoice--;
@@ -166,7 +166,7 @@ namespace ComicGame
             }
 
             Owner.IsRendered = false;
-            if (bAA)
+            if (bA)
             {
                 Owner.Owner.SetCell(choices[CurrentChoice].NextCell);
             }
