@@ -80,8 +80,8 @@ namespace ComicGame
                         if (story != null)
                         {
                             container = ContainerElement.CELL;
-                            bool defaultVar = reader.Name == "DefaultCell";
-                            if (defaultVar == false)
+                            bool isDefault = reader.Name == "DefaultCell";
+                            if (isDefault == false)
                             {
                                 currentCell = new CgCell(story, defaultCell);
                             }
@@ -101,7 +101,7 @@ namespace ComicGame
                                     currentCell.NextCell = reader.Value;
                                 }
                             }
-                            if (defaultVar == false)
+                            if (isDefault == false)
                             {
                                 story.CellMap.Add(currentCell.Name, currentCell);
                             }
@@ -109,12 +109,12 @@ namespace ComicGame
                     }
                     else if (reader.Name == "Image" || reader.Name == "DefaultImage")
                     {
-                        bool defaultVar = reader.Name == "DefaultImage";
+                        bool isDefault = reader.Name == "DefaultImage";
 
-                        if (currentCell != null || defaultVar == true)
+                        if (currentCell != null || isDefault == true)
                         {
                             container = ContainerElement.IMAGE;
-                            if (defaultVar == false)
+                            if (isDefault == false)
                             {
                                 currentImage = new CgImage(currentCell, defaultImage);
                             }
@@ -144,7 +144,7 @@ namespace ComicGame
                                     currentImage.Rect.Height = currentImage.Texture.Height;
                                 }
                             }
-                            if (defaultVar == false)
+                            if (isDefault == false)
                             {
                                 currentCell.Elements.Add(currentImage);
                             }
@@ -152,11 +152,11 @@ namespace ComicGame
                     }
                     else if (reader.Name == "Textbox" || reader.Name == "DefaultTextbox")
                     {
-                        bool defaultVar = reader.Name == "DefaultTextbox";
-                        if (currentCell != null || defaultVar == true)
+                        bool isDefault = reader.Name == "DefaultTextbox";
+                        if (currentCell != null || isDefault == true)
                         {
                             container = CgStory.ContainerElement.TEXTBOX;
-                            if (defaultVar == false)
+                            if (isDefault == false)
                             {
                                 currentTextBox = new CgTextBox(currentCell, defaultTextBox);
                             }
@@ -191,7 +191,7 @@ namespace ComicGame
                                     currentTextBox.Text = reader.Value;
                                 }
                             }
-                            if (defaultVar == false)
+                            if (isDefault == false)
                             {
                                 currentCell.Elements.Add(currentTextBox);
                             }
