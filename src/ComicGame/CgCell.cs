@@ -32,7 +32,7 @@ namespace ComicGame
         public static void InitCellTarget(int width, int height)
         {
             CellRenderTarget = new RenderTarget2D(ComicGame.Device, width, height, 1, SurfaceFormat.Color);
-            Corner = new Vector2(((float)ComicGame.Device.PresentationParameters.BackBufferWidth - (float)width)/2, ((float)ComicGame.Device.PresentationParameters.BackBufferHeight - (float)height) / 2);
+            Corner = new Vector2(((float)ComicGame.Device.PresentationParameters.BackBufferWidth - width)/2, ((float)ComicGame.Device.PresentationParameters.BackBufferHeight - height) / 2);
         }
         public CgCell(CgStory owner, CgCell defaults)
         {

@@ -40,7 +40,7 @@ namespace ComicGame
                     string line = ComicGame.FixupString(lines[i]);
                     Vector2 size = Owner.Owner.Font.MeasureString(line);
                     DestPos.X = (float)Math.Floor(Rect.X + (Rect.Width - size.X) / 2);
-                    DestPos.Y = (float)Rect.Y + (i + 1) * LineSpacing;
+                    DestPos.Y = Rect.Y + (i + 1) * LineSpacing;
 
                     ComicGame.SpriteBatch.DrawString(Owner.Owner.Font, line, DestPos, Color.Black);
                 }

@@ -16,17 +16,17 @@ namespace TalmeLix
 		{
 			dest.PackedValue = (uint)
 				(
-				(((byte)(red * (float)255)) * 65536) +
-				((byte)(green * (float)255)) * 256 +
-				((byte)(blue * (float)255)) +
-				((byte)(alpha * (float)255)) * 16777216);
+				(((byte)(red * 255)) * 65536) +
+				((byte)(green * 255)) * 256 +
+				((byte)(blue * 255)) +
+				((byte)(alpha * 255)) * 16777216);
 		}
 
 		public static void ColorToVec3(Color input, ref Vector3 output)
 		{
-			output.X = (float)input.R / (float)255;
-			output.Y = (float)input.G / (float)255;
-			output.Z = (float)input.B / (float)255;
+			output.X = (float)input.R / 255;
+			output.Y = (float)input.G / 255;
+			output.Z = (float)input.B / 255;
 		}
 
 		public static Vector3 ColorToVec3(Color input)
@@ -38,9 +38,9 @@ namespace TalmeLix
 
 		public static void Vec3ToColor(Vector3 input, ref Color output)
 		{
-			float red = (float)Math.Max(Math.Min(input.X, 1), 0);
-			float gre = (float)Math.Max(Math.Min(input.Y, 1), 0);
-			float blu = (float)Math.Max(Math.Min(input.Z, 1), 0);
+			float red = Math.Max(Math.Min(input.X, 1), 0);
+			float gre = Math.Max(Math.Min(input.Y, 1), 0);
+			float blu = Math.Max(Math.Min(input.Z, 1), 0);
 			BuildColor(red, gre, blu, 1, ref output);
 		}
 
